@@ -25,8 +25,8 @@ namespace Evvavo.Types.EvvavoAudio_5224d1b14af24efa86f01b8fcc1065c3
         {
             _targetBehaviour = GetComponent<EvvavoAudio>();
 
-            // The server seeds the variables from the local component; clients subscribe instead
-            // and apply each later change.
+            // The server seeds the variables from the local component; clients copy the current
+            // values, then subscribe and apply each later change.
             if (IsServer)
             {
                 SetLoopedOption.Value = _targetBehaviour.SetLoopedOption;
@@ -35,6 +35,9 @@ namespace Evvavo.Types.EvvavoAudio_5224d1b14af24efa86f01b8fcc1065c3
             }
             else
             {
+                _targetBehaviour.SetLoopedOption = SetLoopedOption.Value;
+                _targetBehaviour.Volume          = Volume.Value;
+                _targetBehaviour.Speed           = Speed.Value;
                 SetLoopedOption.OnValueChanged += OnSetLoopedOptionChanged;
                 Volume.OnValueChanged          += OnVolumeChanged;
                 Speed.OnValueChanged           += OnSpeedChanged;

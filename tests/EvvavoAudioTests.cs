@@ -160,17 +160,19 @@ namespace Tests
             var client = clientObject.GetComponent<EvvavoAudio>();
             Program.PassChanges(_wrapper.EvvavoAudioSync_0, clientObject.GetComponent<NetworkEvvavoAudio>());
             _wrapper.NetworkObject_0.Spawn();
-            clientObject.GetComponent<NetworkObject>().SpawnAsClient();
-            Assert.Equal(1f, clientObject.GetComponent<NetworkEvvavoAudio>().Volume.Value);
             _wrapper.SetLoopedOption = Looped;
             _wrapper.Volume = 0.5f;
             _wrapper.Speed = 1.5f;
             PlayerLoop.Run(0.02f);
+            clientObject.GetComponent<NetworkObject>().SpawnAsClient();
             Assert.Equal((Looped, 0.5f, 1.5f), (client.SetLoopedOption, client.Volume, client.Speed));
+            _wrapper.Volume = 0.7f;
+            PlayerLoop.Run(0.02f);
+            Assert.Equal(0.7f, client.Volume);
             clientObject.GetComponent<NetworkObject>().Despawn();
             _wrapper.Volume = 0.2f;
             PlayerLoop.Run(0.02f);
-            Assert.Equal(0.5f, client.Volume);
+            Assert.Equal(0.7f, client.Volume);
         }
 
         [Fact]
