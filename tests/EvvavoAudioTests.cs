@@ -160,6 +160,7 @@ namespace Tests
             var client = clientObject.GetComponent<EvvavoAudio>();
             Program.PassChanges(_wrapper.EvvavoAudioSync_0, clientObject.GetComponent<NetworkEvvavoAudio>());
             _wrapper.NetworkObject_0.Spawn();
+            Assert.Equal(1f, clientObject.GetComponent<NetworkEvvavoAudio>().Volume.Value);
             _wrapper.SetLoopedOption = Looped;
             _wrapper.Volume = 0.5f;
             _wrapper.Speed = 1.5f;
